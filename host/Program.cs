@@ -14,6 +14,8 @@ public static class Host
 	static readonly (string name, char letter)[] Legend = {
 		("Player", 'P'), ("Monster", 'M'), ("Explosion", '*'), ("Bomb", 'O'), ("BombPowerUp", 'B'), ("LightHatPowerUp", 'H'),
 		("Trap", 'T'), ("Exit", 'E'), ("LightHatch", 'L'), ("Wall", 'W'), ("Border", 'F'), ("Corner", 'F') };
+	/// <summary>The ads-free purchase: unpaid; only a test sets it.</summary>
+	public static bool AdsFree;
 
 	public static void Main()
 	{
@@ -90,7 +92,7 @@ public static class Host
 			gameManager.ExitTransform = exit.transform;
 			gameManager.LightHatchTransform = hatch.transform;
 			Make<SoundManager>("SoundManager").Clips = new[] { "MenuSceneMusic", "ButtonClicked", "BombExploded", "PickUp", "PlayerDeath" }.Select(n => new AudioClip(n)).ToArray();
-			Make<AdsManager>("AdsManager");
+			Make<AdsManager>("AdsManager").IsAdsFree = AdsFree;
 			Make<InputManager>("InputManager");
 			Image image = Make<Image>("IntroImage");
 			image.color = new Color(1, 1, 1, 0);

@@ -595,6 +595,7 @@ public class GameManager : Singleton<GameManager>
 					int rand = UnityEngine.Random.Range(0, 4);
 					Transform tf = Instantiate(WallTransforms[packIndex * 4 + rand], new Vector3(i, j, 0), Quaternion.identity) as Transform;
 					tf.SetParent(holderTransform);
+					count++;
 					if (count == MaxWallGenerated)
 					{
 						count = 0;

@@ -10,13 +10,14 @@ using Xunit;
 /// <summary>Drives the game as a person does through the host: commands, input and frames.</summary>
 static class Play
 {
-	static readonly (int x, int y)[] Directions = { (0, 1), (1, 0), (0, -1), (-1, 0) };
+	public static readonly (int x, int y)[] Directions = { (0, 1), (1, 0), (0, -1), (-1, 0) };
 
 	/// <summary>A first start: no saved progress, IntroScene open.</summary>
-	public static void Start()
+	public static void Start(bool adsFree = false)
 	{
 		File.Delete(Engine.PrefsFile);
 		Engine.Reset();
+		Host.AdsFree = adsFree;
 		Host.Setup();
 	}
 
@@ -25,16 +26,26 @@ static class Play
 	public static List<GameObject> Named(string name) => Engine.Objects.Where(o => o.name.StartsWith(name)).ToList();
 	public static Vector3 Cell(Vector3 v) => new Vector3(Mathf.RoundToInt(v.x), Mathf.RoundToInt(v.y), 0);
 
-	/// <summary>From a first start with the given levels unlocked, picks the level in level select and waits for its maze.</summary>
-	public static void Level(int index, int starComplete = 0)
+	/// <summary>From a first start with levels up to 'unlocked' open, picks the level in level select and waits for its maze.</summary>
+	public static void Level(int index, int unlocked = -1, int starComplete = 0, bool generated = true)
 	{
 		Start();
-		PlayerPrefs.SetInt("LevelComplete", index);
+		PlayerPrefs.SetInt("LevelComplete", unlocked < 0 ? index : unlocked);
 		PlayerPrefs.SetInt("StarComplete", starComplete);
 		Do("click Canvas OnContinue");
 		Do("click Canvas OnStartLevel " + index);
-		for (int i = 0; i < 1500 && (Engine.Scene != "MainScene" || !GameManager.Instance.IsGenerated); i++) Engine.Step();
-		Assert.True(GameManager.Instance.IsGenerated);
+		for (int i = 0; i < 1500 && (GameManager.Instance.MapData == null || generated && !GameManager.Instance.IsGenerated); i++) Engine.Step();
+		Assert.Equal(index, GameManager.Instance.currentLevel);
+	}
+
+	public static bool Open(Vector3 c) => GameManager.Instance.MapData[(int)c.x, (int)c.y] == 0;
+
+	/// <summary>Open cells with one open neighbour, the start left out.</summary>
+	public static List<Vector3> DeadEnds()
+	{
+		int size = GameManager.Instance.MapData.GetLength(0);
+		return Enumerable.Range(1, size - 2).SelectMany(x => Enumerable.Range(1, size - 2).Select(y => new Vector3(x, y, 0)))
+			.Where(c => Open(c) && (c.x, c.y) != (1, 1) && Directions.Count(d => Open(new Vector3(c.x + d.x, c.y + d.y, 0))) == 1).ToList();
 	}
 
 	/// <summary>Breadth-first distances over the maze's open cells.</summary>
