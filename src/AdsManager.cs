@@ -49,11 +49,12 @@ public class AdsManager : Singleton<AdsManager>
     }
 
     /// <summary>
-    /// Each call starts its own timer, so an earlier timer can hide a banner that a later call
-    /// showed.
+    /// Each call ends the timer of an earlier one, so the banner stays for the time of the
+    /// latest call.
     /// </summary>
     public void ShowAdsWithTimer(float timer)
     {
+        this.StopAllCoroutines();
         this.StartCoroutine(this.AdsTimerEnumerator(timer));
     }
 

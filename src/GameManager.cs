@@ -157,7 +157,7 @@ public class GameManager : Singleton<GameManager>
 
 	public void OnHardReset()
 	{
-		PlayerPrefs.SetInt("CurrentLevel", 0);
+		PlayerPrefs.SetInt("LevelComplete", 0);
 		PlayerPrefs.SetInt("StarComplete", 0);
 	}
 
