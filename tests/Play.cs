@@ -72,7 +72,7 @@ static class Play
 		for (int i = 0; i < 3000 && player.transform.position != target && player.enabled && PlayerPrefs.GetInt("Deaths") == deaths; i++)
 		{
 			Vector3 from = Cell(player.transform.position);
-			(int x, int y) step = Directions.Where(d => distance.ContainsKey(((int)from.x + d.x, (int)from.y + d.y)))
+			(int x, int y) step = from == target ? (0, 0) : Directions.Where(d => distance.ContainsKey(((int)from.x + d.x, (int)from.y + d.y)))
 				.OrderBy(d => distance[((int)from.x + d.x, (int)from.y + d.y)]).FirstOrDefault();
 			Engine.SetAxis("Horizontal", step.x);
 			Engine.SetAxis("Vertical", step.y);
