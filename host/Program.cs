@@ -10,7 +10,6 @@ using UnityEngine.UI;
 public static class Host
 {
 	// Letters that 'show' draws for the maze plane, first ones on top; lower case where see-through.
-	const string Order = "PM*OBHTELWF";
 	static readonly (string name, char letter)[] Legend = {
 		("Player", 'P'), ("Monster", 'M'), ("Explosion", '*'), ("Bomb", 'O'), ("BombPowerUp", 'B'), ("LightHatPowerUp", 'H'),
 		("Trap", 'T'), ("Exit", 'E'), ("LightHatch", 'L'), ("Wall", 'W'), ("Border", 'F'), ("Corner", 'F') };
@@ -178,14 +177,15 @@ public static class Host
 		for (int y = (map?.GetLength(1) ?? 0) - 1; y >= 0; y--)
 		{
 			char[] row = Enumerable.Repeat('.', map.GetLength(0)).ToArray();
+			int[] top = Enumerable.Repeat(Legend.Length, row.Length).ToArray();
 			foreach (GameObject o in Engine.Objects.Where(o => o.activeInHierarchy && Mathf.RoundToInt(o.transform.position.y) == y))
 			{
 				int x = Mathf.RoundToInt(o.transform.position.x);
 				SpriteRenderer sprite = o.GetComponent<SpriteRenderer>();
-				char letter = Legend.FirstOrDefault(l => l.name == o.name.Replace("(Clone)", "").TrimEnd("0123456789".ToCharArray())).letter;
-				if (letter == 0 || sprite == null || !sprite.enabled || x < 0 || x >= row.Length) continue;
-				if (Order.IndexOf(char.ToUpper(row[x])) < 0 || Order.IndexOf(letter) < Order.IndexOf(char.ToUpper(row[x])))
-					row[x] = sprite.color.a < 1 ? char.ToLower(letter) : letter;
+				int rank = Array.FindIndex(Legend, l => l.name == o.name.Replace("(Clone)", "").TrimEnd("0123456789".ToCharArray()));
+				if (rank < 0 || sprite == null || !sprite.enabled || x < 0 || x >= row.Length || rank > top[x]) continue;
+				top[x] = rank;
+				row[x] = sprite.color.a < 1 ? char.ToLower(Legend[rank].letter) : Legend[rank].letter;
 			}
 			Console.WriteLine(new string(row));
 		}
