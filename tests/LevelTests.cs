@@ -19,8 +19,9 @@ public class LevelTests
 		var distance = Distances(new Vector3(1, 1, 0));
 		Assert.Equal(map.Cast<int>().Count(v => v == 0), distance.Count);
 		Vector3 exit = Named("Exit").Single().transform.position;
-		Assert.Contains(exit, DeadEnds());
-		Assert.Equal(DeadEnds().Max(c => distance[((int)c.x, (int)c.y)]), distance[((int)exit.x, (int)exit.y)]);
+		var deadEnds = DeadEnds();
+		Assert.Contains(exit, deadEnds);
+		Assert.Equal(deadEnds.Max(c => distance[((int)c.x, (int)c.y)]), distance[((int)exit.x, (int)exit.y)]);
 	}
 
 	[Fact]
@@ -44,7 +45,8 @@ public class LevelTests
 		Assert.Equal(open - 1, links);
 		var items = Named("Exit").Concat(Named("Trap")).Concat(Named("Monster1")).Concat(Named("BombPowerUp")).Concat(Named("LightHatPowerUp")).Select(o => o.transform.position).ToList();
 		Assert.Equal(1 + 3 + 2 + 1, items.Distinct().Count());
-		Assert.All(items, p => Assert.Contains(p, DeadEnds()));
+		var deadEnds = DeadEnds();
+		Assert.All(items, p => Assert.Contains(p, deadEnds));
 		Transform background = Named("Background").Single().transform;
 		Assert.Equal(new Vector3(8, 8, 100), background.position);
 		Assert.Equal(3f, background.localScale.x);

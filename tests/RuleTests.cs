@@ -21,10 +21,11 @@ public class RuleTests
 	{
 		Level(14, generated: false);
 		int edge = 26;
+		var deadEnds = DeadEnds();
 		foreach (GameObject monster in Named("Monster1").Concat(Named("Monster2")))
 		{
 			Vector3 p = monster.transform.position;
-			Assert.Contains(p, DeadEnds());
+			Assert.Contains(p, deadEnds);
 			Assert.True((p.x - 1) * (p.x - 1) + (p.y - 1) * (p.y - 1) >= 3);
 		}
 		List<Enemy3> crossers = Named("Monster3").Select(o => o.GetComponent<Enemy3>()).ToList();
