@@ -4,11 +4,6 @@ using UnityEngine.UI;
 
 public class IntroCinema : MonoBehaviour
 {
-	// Use this for initialization
-	public IntroCinema()
-	{
-	}
-
 	public void PlayIntroCinema()
 	{
 		Singleton<SoundManager>.Instance.PlayMusic("MenuSceneMusic");

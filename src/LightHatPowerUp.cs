@@ -4,11 +4,6 @@ public class LightHatPowerUp : MonoBehaviour
 {
 
 	// Use this for initialization
-	public LightHatPowerUp()
-	{
-	}
-
-	// Use this for initialization
 	void Start()
 	{
 	}

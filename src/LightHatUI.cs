@@ -3,10 +3,6 @@ using UnityEngine.UI;
 
 public class LightHatUI : MonoBehaviour
 {
-	public LightHatUI()
-	{
-	}
-
 	// Use this for initialization
 	void Awake()
 	{

@@ -7,10 +7,6 @@ public class LightHatch : MonoBehaviour
 	public float lowSpotAngle = 60f;
 	public float hightSpotAngle = 65f;
 
-	public LightHatch()
-	{
-	}
-
 	void Awake()
 	{
 		light = transform.FindChild("Light").gameObject.GetComponent<UnityEngine.Light>();
