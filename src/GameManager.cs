@@ -246,7 +246,7 @@ public class GameManager : Singleton<GameManager>
 			Handheld.PlayFullScreenMovie("goodending.mp4", Color.black, FullScreenMovieControlMode.Hidden, FullScreenMovieScalingMode.AspectFit);
 			Application.LoadLevel("CreditScene");
 		}
-		else if (curLevel >= 15)
+		else if (curLevel >= levels.Length)
 		{
 			Handheld.PlayFullScreenMovie("badending.mp4", Color.black, FullScreenMovieControlMode.Hidden, FullScreenMovieScalingMode.AspectFit);
 			Application.LoadLevel("CreditScene");
